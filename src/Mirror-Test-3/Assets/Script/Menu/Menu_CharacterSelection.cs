@@ -73,7 +73,7 @@ public class Menu_CharacterSelection : MonoBehaviour
         string s = "\n";
         _Text.text = (
             "TITRE: " + SelectedCharacter.Role + s 
-            + "NOM: " + SelectedCharacter.name + s + s
+            + "NOM: " + SelectedCharacter.Name + s + s
             + "BONUS: " + SelectedCharacter.Bonus + s 
             + "-----" + s
             + "MALUS: " + SelectedCharacter.Malus).ToUpper();
