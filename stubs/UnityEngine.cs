@@ -45,8 +45,10 @@ namespace UnityEngine
             copy.transform.position = original.transform.position;
             foreach (var component in original.components.Where(c => !(c is Transform)))
             {
-                map[component] = (Component)component.MemberwiseClone();
-                copy.components.Add((Component)map[component]);
+                var clone = (Component)component.MemberwiseClone();
+                if (clone is Animator animator) animator.bools = new Dictionary<string, bool>(animator.bools); //Chaque copie a ses propres bools
+                map[component] = clone;
+                copy.components.Add(clone);
             }
             for (int i = 0; i < original.transform.childCount; i++)
             {
@@ -176,7 +178,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public string state { get; private set; }
 
         public void Play(string stateName) => state = stateName;
