@@ -48,7 +48,10 @@ namespace Mirror
 
     public class SyncVar : Attribute { }
 
-    public class Command : Attribute { }
+    public class Command : Attribute
+    {
+        public bool requiresAuthority = true; //false: tout client peut l'envoyer, même sur un objet qu'il ne possède pas
+    }
 
     public class ClientRpc : Attribute { }
 }

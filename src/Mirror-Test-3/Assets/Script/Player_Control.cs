@@ -88,7 +88,7 @@ public class Player_Control : NetworkBehaviour
 
     /// NETWORKED TRANSMISSION
 
-    [Command] //cmd dit : client to server (server gère le client)
+    [Command(requiresAuthority = false)] //cmd dit : client to server (server gère le client)
     public void Cmd_ChangeCharacterGameObject(int NewModelCharacterNumber)
     {
         if (NewModelCharacterNumber < 0 || NewModelCharacterNumber >= Data.DatabaseCharacter.Length) return;
