@@ -25,8 +25,7 @@ public class Player_Control : NetworkBehaviour
 
         MoveSpeed /= 10; //Pour obtenir une vitesse cohérente (par défaut elle est trop rapide)
 
-        foreach
-            (GameObject Player in AllPlayersOnNetwork())
+        foreach (GameObject Player in AllPlayersOnNetwork())
         {
             Player.GetComponent<Player_Control>().Cmd_ChangeCharacterGameObject(Player.GetComponent<Player_Control>().Player_Body_Model_Number);
         }
