@@ -1,11 +1,11 @@
-// Un test par job, sur la scène que construit example/ (une seule liste statique: une seule classe)
+// Un test par action du jeu, sur la scène que construit example/ (une seule liste statique: une seule classe)
 using System.Linq;
 using Mirror;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     static readonly Data_DatabaseCharacters Data = MenuScene.Characters(new[] { "Knight/Guard/Strong arms/Slow legs", "Witch/Healer/Heals others/Weak body", "Rogue/Thief/Quick hands/Loud steps" });
 
